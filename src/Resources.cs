@@ -1,7 +1,8 @@
 using System;
-using Garvanex.Infrastructure.Utililities;
+using Garvanex.Infrastructure.Utilities;
 using SharpDX.Direct2D1;
 using SharpDX.DirectWrite;
+using Factory = SharpDX.DirectWrite.Factory;
 
 namespace Garvanex.D2D
 {

@@ -4,6 +4,7 @@ using SharpDX.Direct2D1;
 using SharpDX.DirectWrite;
 using System.Windows;
 using Color = SharpDX.Color;
+using Factory = SharpDX.DirectWrite.Factory;
 
 namespace Garvanex.D2D.VideoOverlay
 {
@@ -132,7 +133,7 @@ namespace Garvanex.D2D.VideoOverlay
                 {
                     titleOffset = bitmap.Size.Width + 2;
                     var matrix = scene.Matrix.Transform(item.Rectangle.TopLeft);
-                    var iconMatrix = new System.Windows.Media.Matrix();
+                    var iconMatrix = System.Windows.Media.Matrix.Identity;
                     iconMatrix.Translate(matrix.X + 2, matrix.Y + 2);
                     iconMatrix *= scene.BaseMatrix;
                     var color = image.Color;
@@ -151,7 +152,7 @@ namespace Garvanex.D2D.VideoOverlay
             if (item.Title != null)
             {
                 var matrix = scene.Matrix.Transform(item.Rectangle.TopLeft);
-                var titleMatrix = new System.Windows.Media.Matrix();
+                var titleMatrix = System.Windows.Media.Matrix.Identity;
                 titleOffset += 2;
                 titleMatrix.Translate(matrix.X + titleOffset, matrix.Y + 2);
                 // The layout width is clamped at zero when the region is narrower than the icon

@@ -4,6 +4,7 @@ using SharpDX;
 using SharpDX.Direct2D1;
 using SharpDX.DirectWrite;
 using Color = SharpDX.Color;
+using Factory = SharpDX.DirectWrite.Factory;
 
 namespace Garvanex.D2D.VideoOverlay
 {

@@ -1,0 +1,7 @@
+namespace Garvanex.D2D.VideoOverlay
+{
+    public enum ImageType
+    {
+        Roi
+    }
+}

@@ -1,0 +1,9 @@
+namespace Garvanex.D2D.VideoOverlay
+{
+    public enum ShapeType
+    {
+        Rectangle,
+        Square,
+        Polygon
+    }
+}
