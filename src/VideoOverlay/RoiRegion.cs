@@ -42,13 +42,15 @@ namespace Garvanex.D2D.VideoOverlay
         }
 
         /// <summary>
-        /// Copies the point arrays so the clone and the source can be edited separately.
+        /// Copies the point arrays so the clone and the source can be edited separately, and the
+        /// drag state, so the clone marks invalid handles as the source does.
         /// </summary>
         public RoiRegion(RoiRegion other) : base(other)
         {
             _points = other.Points.ToArray();
             OldPoints = other.OldPoints?.ToArray();
             IsSimple = other.IsSimple;
+            _wasSimple = other._wasSimple;
             ShapeType = other.ShapeType;
         }
 
