@@ -91,6 +91,11 @@ namespace Garvanex.D2D.Tests
                 "DrawText \"Door\" font=Segoe UI 12 (0,0,78,46) brush=(1,1,1,1) transform=(1,0,0,1,30,12)",
                 "PopAxisAlignedClip"
             }, lines);
+
+            _scene.BaseMatrix = new System.Windows.Media.Matrix(2, 0, 0, 2, 5, 0);
+            lines = Render(new RoiRegionRenderer(), region, LayerType.Items);
+            Assert.EndsWith("transform=(2,0,0,2,29,24)", lines[1]);
+            Assert.EndsWith("transform=(2,0,0,2,65,24)", lines[4]);
         }
 
         [Fact]

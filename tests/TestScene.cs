@@ -20,7 +20,7 @@ namespace Garvanex.D2D.Tests
 
         public Rect Bounds { get; set; } = new Rect(0, 0, 640, 480);
         public Matrix Matrix { get; }
-        public Matrix BaseMatrix => Matrix.Identity;
+        public Matrix BaseMatrix { get; set; } = Matrix.Identity;
 
         public RoiRegion Rectangle(double x, double y, double width, double height, ItemStatuses status = ItemStatuses.None)
         {

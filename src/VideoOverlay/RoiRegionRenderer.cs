@@ -155,6 +155,7 @@ namespace Garvanex.D2D.VideoOverlay
                 var titleMatrix = System.Windows.Media.Matrix.Identity;
                 titleOffset += 2;
                 titleMatrix.Translate(matrix.X + titleOffset, matrix.Y + 2);
+                titleMatrix *= scene.BaseMatrix;
                 // The layout width is clamped at zero when the region is narrower than the icon
                 // plus margins. The height keeps 2 units top and bottom.
                 var layoutRect = new RectangleF(0, 0, (float)(item.Rectangle.Width - titleOffset - 2 < 0 ? 0 : item.Rectangle.Width - titleOffset - 2), (float)(item.Rectangle.Height - 4));
