@@ -8,6 +8,6 @@ namespace Garvanex.D2D
     /// </summary>
     public abstract class SceneItemRender<TResources, TLayer> where TResources : ISceneResources where TLayer : ILayer
     {
-        public abstract void Render(RenderTarget renderTarget, Factory directWriteFactory, TResources resources, IScene scene, ISceneItem sceneItem, TLayer enumLayer);
+        public abstract void Render(RenderTarget renderTarget, Factory directWriteFactory, TResources resources, IScene scene, ISceneItem sceneItem, TLayer layer);
     }
 }

@@ -280,38 +280,38 @@ namespace Garvanex.D2D.VideoOverlay
         /// </summary>
         private void SetHandleLocationRectangle(ISceneData sceneData, HandleType handleType, Point point)
         {
-            var newPointEx = Helpers.Clamp(point, sceneData.Bounds.TopLeft, sceneData.Bounds.BottomRight);
+            var clampedPoint = Helpers.Clamp(point, sceneData.Bounds.TopLeft, sceneData.Bounds.BottomRight);
             if (handleType == HandleType.ResizeSw)
             {
-                Rectangle = new Rect(new Point(Math.Min(newPointEx.X, Rectangle.Right), Rectangle.Top), new Point(Rectangle.Right, Math.Max(newPointEx.Y, Rectangle.Top)));
+                Rectangle = new Rect(new Point(Math.Min(clampedPoint.X, Rectangle.Right), Rectangle.Top), new Point(Rectangle.Right, Math.Max(clampedPoint.Y, Rectangle.Top)));
             }
             else if (handleType == HandleType.ResizeNe)
             {
-                Rectangle = new Rect(new Point(Rectangle.Left, Math.Min(newPointEx.Y, Rectangle.Bottom)), new Point(Math.Max(newPointEx.X, Rectangle.Left), Rectangle.Bottom));
+                Rectangle = new Rect(new Point(Rectangle.Left, Math.Min(clampedPoint.Y, Rectangle.Bottom)), new Point(Math.Max(clampedPoint.X, Rectangle.Left), Rectangle.Bottom));
             }
             else if (handleType == HandleType.ResizeNw)
             {
-                Rectangle = new Rect(new Point(Math.Min(newPointEx.X, Rectangle.Right), Math.Min(newPointEx.Y, Rectangle.Bottom)), new Point(Rectangle.Right, Rectangle.Bottom));
+                Rectangle = new Rect(new Point(Math.Min(clampedPoint.X, Rectangle.Right), Math.Min(clampedPoint.Y, Rectangle.Bottom)), new Point(Rectangle.Right, Rectangle.Bottom));
             }
             else if (handleType == HandleType.ResizeSe)
             {
-                Rectangle = new Rect(new Point(Rectangle.Left, Rectangle.Top), new Point(Math.Max(newPointEx.X, Rectangle.Left), Math.Max(newPointEx.Y, Rectangle.Top)));
+                Rectangle = new Rect(new Point(Rectangle.Left, Rectangle.Top), new Point(Math.Max(clampedPoint.X, Rectangle.Left), Math.Max(clampedPoint.Y, Rectangle.Top)));
             }
             else if (handleType == HandleType.ResizeN)
             {
-                Rectangle = new Rect(new Point(Rectangle.Left, Math.Min(newPointEx.Y, Rectangle.Bottom)), new Point(Rectangle.Right, Rectangle.Bottom));
+                Rectangle = new Rect(new Point(Rectangle.Left, Math.Min(clampedPoint.Y, Rectangle.Bottom)), new Point(Rectangle.Right, Rectangle.Bottom));
             }
             else if (handleType == HandleType.ResizeW)
             {
-                Rectangle = new Rect(new Point(Math.Min(newPointEx.X, Rectangle.Right), Rectangle.Top), new Point(Rectangle.Right, Rectangle.Bottom));
+                Rectangle = new Rect(new Point(Math.Min(clampedPoint.X, Rectangle.Right), Rectangle.Top), new Point(Rectangle.Right, Rectangle.Bottom));
             }
             else if (handleType == HandleType.ResizeS)
             {
-                Rectangle = new Rect(new Point(Rectangle.Left, Rectangle.Top), new Point(Rectangle.Right, Math.Max(newPointEx.Y, Rectangle.Top)));
+                Rectangle = new Rect(new Point(Rectangle.Left, Rectangle.Top), new Point(Rectangle.Right, Math.Max(clampedPoint.Y, Rectangle.Top)));
             }
             else if (handleType == HandleType.ResizeE)
             {
-                Rectangle = new Rect(new Point(Rectangle.Left, Rectangle.Top), new Point(Math.Max(newPointEx.X, Rectangle.Left), Rectangle.Bottom));
+                Rectangle = new Rect(new Point(Rectangle.Left, Rectangle.Top), new Point(Math.Max(clampedPoint.X, Rectangle.Left), Rectangle.Bottom));
             }
             Points = new[]
             {
@@ -328,10 +328,10 @@ namespace Garvanex.D2D.VideoOverlay
         /// </summary>
         private void SetHandleLocationMultiPoint(ISceneData sceneData, HandleType handleType, Point point)
         {
-            var newPointEx = Helpers.Clamp(point, sceneData.Bounds.TopLeft, sceneData.Bounds.BottomRight);
+            var clampedPoint = Helpers.Clamp(point, sceneData.Bounds.TopLeft, sceneData.Bounds.BottomRight);
             if (handleType is PointHandleType pointHandle)
             {
-                Points[pointHandle.PointIndex] = newPointEx;
+                Points[pointHandle.PointIndex] = clampedPoint;
                 Rectangle = Helpers.GetRect(_points);
             }
         }

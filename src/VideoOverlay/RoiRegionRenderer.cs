@@ -14,9 +14,9 @@ namespace Garvanex.D2D.VideoOverlay
     /// </summary>
     public class RoiRegionRenderer : SceneItemRender<VideoOverlayResources, VideoOverlayLayer>
     {
-        public override void Render(RenderTarget renderTarget, Factory directWriteFactory, VideoOverlayResources resources, IScene scene, ISceneItem sceneItem, VideoOverlayLayer enumLayer)
+        public override void Render(RenderTarget renderTarget, Factory directWriteFactory, VideoOverlayResources resources, IScene scene, ISceneItem sceneItem, VideoOverlayLayer layer)
         {
-            switch (enumLayer.LayerType)
+            switch (layer.LayerType)
             {
                 case VideoOverlayLayer.VideoOverlayLayerType.Items:
                     DrawItem(renderTarget, directWriteFactory, scene, sceneItem as RoiRegion, resources);
@@ -27,7 +27,7 @@ namespace Garvanex.D2D.VideoOverlay
             }
         }
 
-        private void DrawHandles(RenderTarget renderTarget, IScene sceneData, RoiRegion item, VideoOverlayResources resources)
+        private void DrawHandles(RenderTarget renderTarget, IScene scene, RoiRegion item, VideoOverlayResources resources)
         {
             // Handles show only for selected or hovered items. Drag handles show only when the
             // item is also active or selected.

@@ -14,9 +14,9 @@ namespace Garvanex.D2D.VideoOverlay
     /// </summary>
     public class RoiRenderer : SceneItemRender<VideoOverlayResources, VideoOverlayLayer>
     {
-        public override void Render(RenderTarget renderTarget, Factory directWriteFactory, VideoOverlayResources resources, IScene scene, ISceneItem sceneItem, VideoOverlayLayer enumLayer)
+        public override void Render(RenderTarget renderTarget, Factory directWriteFactory, VideoOverlayResources resources, IScene scene, ISceneItem sceneItem, VideoOverlayLayer layer)
         {
-            if (enumLayer.LayerType == VideoOverlayLayer.VideoOverlayLayerType.Items)
+            if (layer.LayerType == VideoOverlayLayer.VideoOverlayLayerType.Items)
             {
                 DrawItem(renderTarget, directWriteFactory, scene, sceneItem as Roi, resources);
             }
@@ -45,9 +45,9 @@ namespace Garvanex.D2D.VideoOverlay
                     {
                         // The full target rectangle with the union excluded gives the shaded area.
                         // With no regions, the whole target is shaded.
-                        using (var xorGeometry = new RectangleGeometry(renderTarget.Factory, new RectangleF(0, 0, renderTarget.Size.Width, renderTarget.Size.Height)))
+                        using (var targetGeometry = new RectangleGeometry(renderTarget.Factory, new RectangleF(0, 0, renderTarget.Size.Width, renderTarget.Size.Height)))
                         {
-                            xorGeometry.Combine(mainGeometry, CombineMode.Exclude, geometrySink);
+                            targetGeometry.Combine(mainGeometry, CombineMode.Exclude, geometrySink);
                         }
                         geometrySink.Close();
                     }
