@@ -268,7 +268,7 @@ namespace Garvanex.D2D.VideoOverlay
         {
             for (int i = 0; i < Points.Length; i++)
             {
-                Points[i] = HelpersD2D.ToRelative(Points[i], oldSceneBounds.Size).ToAbsolute(newSceneBounds.Size);
+                Points[i] = Points[i].ToRelative(oldSceneBounds.Size).ToAbsolute(newSceneBounds.Size);
             }
             Rectangle = Helpers.GetRect(_points);
         }

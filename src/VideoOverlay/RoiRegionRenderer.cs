@@ -55,7 +55,7 @@ namespace Garvanex.D2D.VideoOverlay
                         {
                             using (var sink = pathGeometry.Open())
                             {
-                                sink.BeginFigure(Helpers.ToVector2(item.Points[0]), FigureBegin.Filled);
+                                sink.BeginFigure(item.Points[0].ToVector2(), FigureBegin.Filled);
                                 for (int i = 1; i < item.Points.Length; i++)
                                 {
                                     sink.AddLine(item.Points[i].ToVector2());
@@ -95,7 +95,7 @@ namespace Garvanex.D2D.VideoOverlay
                     {
                         using (var sink = pathGeometry.Open())
                         {
-                            sink.BeginFigure(Helpers.ToVector2(item.Points[0]), FigureBegin.Filled);
+                            sink.BeginFigure(item.Points[0].ToVector2(), FigureBegin.Filled);
                             for (int i = 1; i < item.Points.Length; i++)
                             {
                                 sink.AddLine(item.Points[i].ToVector2());
@@ -124,7 +124,6 @@ namespace Garvanex.D2D.VideoOverlay
             // The title starts after the icon: icon width plus 2, plus 2 more. With a 16-wide icon
             // the title starts 20 units from the left edge. Without an icon it starts 2 units in.
             var titleOffset = 0f;
-            var textColor = Color.White;
             if (item.IconId != null)
             {
                 var image = new BitmapInfo(item.IconId, Color.White);
@@ -136,7 +135,6 @@ namespace Garvanex.D2D.VideoOverlay
                     var iconMatrix = System.Windows.Media.Matrix.Identity;
                     iconMatrix.Translate(matrix.X + 2, matrix.Y + 2);
                     iconMatrix *= scene.BaseMatrix;
-                    var color = image.Color;
                     // The icon and title are clipped to the region's rectangle, so they never draw
                     // outside a small region.
                     using (HelpersD2D.Clip(renderTarget, item.Rectangle.ToRectangleF(), AntialiasMode.Aliased))
@@ -144,7 +142,7 @@ namespace Garvanex.D2D.VideoOverlay
                         using (HelpersD2D.DrawingStateBlock(renderTarget))
                         {
                             renderTarget.Transform = iconMatrix.ToMatrix3X2();
-                            HelpersD2D.RenderBitmap(renderTarget, bitmap, color);
+                            HelpersD2D.RenderBitmap(renderTarget, bitmap, image.Color);
                         }
                     }
                 }
@@ -163,7 +161,7 @@ namespace Garvanex.D2D.VideoOverlay
                 {
                     using (HelpersD2D.DrawingStateBlock(renderTarget))
                     {
-                        using (var brush = new SolidColorBrush(renderTarget, textColor))
+                        using (var brush = new SolidColorBrush(renderTarget, Color.White))
                         {
                             renderTarget.Transform = titleMatrix.ToMatrix3X2();
                             renderTarget.DrawText(item.Title, resources.TitleTextFormat, layoutRect, brush);

@@ -34,8 +34,7 @@ namespace Garvanex.D2D.VideoOverlay
                 {
                     foreach (var region in item.Regions)
                     {
-                        var regionGeometry = GetItemGeometry(renderTarget, directWriteFactory, scene, region, resources);
-                        subGeometries.Add(regionGeometry);
+                        subGeometries.Add(GetItemGeometry(renderTarget, directWriteFactory, scene, region, resources));
                     }
                     mainGeometry.Value = HelpersD2D.UnionAll(renderTarget.Factory, subGeometries);
                 }
@@ -72,8 +71,7 @@ namespace Garvanex.D2D.VideoOverlay
                     case ShapeType.Square:
                     case ShapeType.Rectangle:
                         var rect = item.Rectangle.ToRectangleF();
-                        var rectGeometry = new RectangleGeometry(renderTarget.Factory, rect);
-                        geometry.Value = rectGeometry;
+                        geometry.Value = new RectangleGeometry(renderTarget.Factory, rect);
                         break;
                     case ShapeType.Polygon:
                         var pathGeometry = new PathGeometry(renderTarget.Factory);
@@ -82,7 +80,7 @@ namespace Garvanex.D2D.VideoOverlay
                         // is drawn. Points must hold at least one point.
                         using (var sink = pathGeometry.Open())
                         {
-                            sink.BeginFigure(Helpers.ToVector2(item.Points[0]), FigureBegin.Filled);
+                            sink.BeginFigure(item.Points[0].ToVector2(), FigureBegin.Filled);
                             for (int i = 1; i < item.Points.Length; i++)
                             {
                                 sink.AddLine(item.Points[i].ToVector2());
